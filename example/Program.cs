@@ -1,0 +1,10 @@
+// The start: launches the game with its scene, then plays one typed command a line and prints the screen.
+using System;
+using UnityEngine;
+
+Host.Launch(GameScene.Build);
+Console.WriteLine(GameScene.Show());
+for (string line; (line = Console.ReadLine()) != null;)
+{
+    Console.WriteLine(GameScene.Play(line));
+}
