@@ -1,4 +1,4 @@
-// The start: launches the game with its scene, then plays one typed command a line and prints the screen.
+// The start: launches the game, then plays a typed command a line and prints the screen.
 using System;
 using UnityEngine;
 

@@ -30,6 +30,8 @@ public class Ads : MonoBehaviour
 
     public void ShowAd ()
     {
+        // Kept through the scene reload that follows a death until the ad is shown.
+        DontDestroyOnLoad(gameObject);
         StartCoroutine(ShowAdWhenReady ());
         
     }
@@ -51,6 +53,7 @@ public class Ads : MonoBehaviour
         {
             ad.Show();
         }
+        Destroy(gameObject);
 
     }
 

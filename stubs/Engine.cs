@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (objects, components, scripts, maths, time, settings, camera, physics,
-// input, audio), written from what src/ calls. Host.cs runs the frames; the host sets input and reports hits.
+// input, audio), written from what src/ calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,11 +8,11 @@ using System.Reflection;
 
 namespace UnityEngine;
 
-/// <summary>Base of all scene objects; a destroyed object compares equal to null, as in Unity.</summary>
+/// <summary>Base of all scene objects; a destroyed object compares equal to null.</summary>
 public class Object
 {
     public string name;
-    internal bool destroyed;
+    internal bool destroyed, kept;
 
     public static bool operator ==(Object a, Object b) => (a is null || a.destroyed) ? (b is null || b.destroyed) : ReferenceEquals(a, b);
 
@@ -28,6 +28,8 @@ public class Object
         }
     }
 
+    public static void DontDestroyOnLoad(Object target) => target.kept = true;
+
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
     {
         GameObject copy = Instantiate(original, null);
@@ -35,7 +37,7 @@ public class Object
         return copy;
     }
 
-    // No hierarchy is kept: every object stands at the scene's root, so the parent is not used.
+    // No hierarchy is kept, so the parent is not used.
     public static GameObject Instantiate(GameObject original, Transform parent)
     {
         var copy = new GameObject(original.name);
@@ -156,7 +158,7 @@ public class Camera : Behaviour
 /// <summary>Screen-to-canvas conversion.</summary>
 public static class RectTransformUtility
 {
-    // With no camera the rectangle is taken as the full-screen canvas, centred on the screen.
+    // The rectangle is taken as the full-screen canvas.
     public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
     {
         localPoint = new Vector2(screenPoint.x - Screen.width / 2f, screenPoint.y - Screen.height / 2f);
@@ -209,7 +211,7 @@ public class SerializeField : Attribute
 {
 }
 
-/// <summary>Names a component that the script needs beside it; the scene adds it.</summary>
+/// <summary>Names a component the script needs; the scene adds it.</summary>
 public class RequireComponent : Attribute
 {
     public RequireComponent(Type type)
@@ -294,7 +296,7 @@ public class Rigidbody : Component
     }
 }
 
-/// <summary>What the host passes to OnCollisionEnter with GameObject.SendMessage on a hit.</summary>
+/// <summary>A hit, passed to OnCollisionEnter.</summary>
 public class Collision
 {
 }

@@ -1,5 +1,4 @@
-// Stand-in for the Unity player's loop, driven by the host: it builds the host's scene (a prefab is taken
-// out of Host.scene) and runs frames. The host sets Input and Application.platform.
+// Stand-in for the Unity player's loop: the host's scene (a prefab is taken out of Host.scene) and its frames.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,7 +13,7 @@ public static class Host
     static readonly List<(MonoBehaviour owner, IEnumerator routine, float at)> waiting = new();
     static Action build;
 
-    /// <summary>Starts as a new install: nothing saved, time at zero, the scene built, its first frame run.</summary>
+    /// <summary>Starts as a new install: nothing saved, time at zero.</summary>
     public static void Launch(Action buildScene)
     {
         build = buildScene;
@@ -29,11 +28,11 @@ public static class Host
 
     internal static void Load()
     {
-        scene.ToList().ForEach(Object.Destroy);
+        scene.Where(g => !g.kept).ToList().ForEach(Object.Destroy);
         build();
     }
 
-    /// <summary>Start for new scripts, the time step, Update, due coroutines, physics; touches are then held.</summary>
+    /// <summary>Start for new scripts, Update, due coroutines, physics; touches are then held.</summary>
     public static void Frame(float seconds)
     {
         List<GameObject> objects = scene.Where(g => g.activeSelf).ToList();

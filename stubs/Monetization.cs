@@ -6,7 +6,7 @@ namespace UnityEngine.Monetization;
 /// <summary>The ad service; a placement is ready once the service is initialised.</summary>
 public static class Monetization
 {
-    static bool initialised;
+    public static bool initialised;
 
     public static void Initialize(string gameId, bool testMode)
     {

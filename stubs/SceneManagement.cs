@@ -7,7 +7,7 @@ public struct Scene
     public int buildIndex;
 }
 
-/// <summary>Loads the scene again: its objects go and it is built anew; Time and PlayerPrefs live on.</summary>
+/// <summary>Builds the scene anew; kept objects, Time and PlayerPrefs live on.</summary>
 public static class SceneManager
 {
     public static void LoadScene(int sceneBuildIndex) => Host.Load();

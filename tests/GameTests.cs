@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Monetization;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -73,7 +74,9 @@ public class GameTests
         Assert.Equal(1, Count("game YOUR_GAME_ID,"));
         manager.deathsUntilAd = 1;
         Application.platform = RuntimePlatform.IPhonePlayer;
-        Run("start", "run 3");
+        // Not ready at the death: the wait outlives the reload and ends in the next round.
+        Monetization.initialised = false;
+        Run("start", "run 3", "start", "run 0.3");
         Assert.Equal(1, Count("Ad shown: AfterDeaths"));
         Assert.Equal(3, manager.deathsUntilAd);
         Assert.Equal(1, Count("game YOUR_IPHONE_GAME_ID,"));
