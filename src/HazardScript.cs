@@ -10,7 +10,7 @@ public class HazardScript : MonoBehaviour
     public GameObject warning;
     private float startTime;
     GameObject thisWarn;
-    Image warnMesh;
+    Image warnImage;
     float period = 0.5f;
     float nextTime;
     private Canvas can;
@@ -22,15 +22,15 @@ public class HazardScript : MonoBehaviour
         rb.useGravity = false;
         startTime = Time.time;
         thisWarn = Instantiate(warning, can.transform);
-        warnMesh = thisWarn.GetComponent<Image>();
+        warnImage = thisWarn.GetComponent<Image>();
 
         // The warning is placed at world height 4 above the hazard, not at the hazard itself.
-        Vector3 playerScreenPos = new Vector3(transform.position.x, 4f, 0);
-        Vector2 playerScreenPos2 = Camera.main.WorldToScreenPoint(playerScreenPos);
+        Vector3 warningWorldPos = new Vector3(transform.position.x, 4f, 0);
+        Vector2 warningScreenPos = Camera.main.WorldToScreenPoint(warningWorldPos);
 
         Vector2 localPos;
         // A null camera is correct for a Screen Space Overlay canvas.
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(can.GetComponent<RectTransform>(), playerScreenPos2, null, out localPos);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(can.GetComponent<RectTransform>(), warningScreenPos, null, out localPos);
         thisWarn.GetComponent<RectTransform>().localPosition = localPos;
 
     }
@@ -67,7 +67,7 @@ public class HazardScript : MonoBehaviour
         // Blinking starts after half a second and flips every half second.
         if (Time.time > nextTime && Time.time - startTime > 0.5)
         {
-            warnMesh.enabled = !warnMesh.enabled;
+            warnImage.enabled = !warnImage.enabled;
             nextTime = Time.time + period;
         }
 
