@@ -45,8 +45,7 @@ public class Ads : MonoBehaviour
             yield return new WaitForSeconds(0.25f);
         }
 
-        ShowAdPlacementContent ad = null;
-        ad = Monetization.GetPlacementContent (placementId) as ShowAdPlacementContent;
+        ShowAdPlacementContent ad = Monetization.GetPlacementContent (placementId) as ShowAdPlacementContent;
 
         // Content that is not a ShowAdPlacementContent is skipped without showing anything.
         if (ad != null) 
