@@ -9,7 +9,7 @@ using Xunit;
 using static GameScene;
 
 /// <summary>
-/// The jobs played on the example's scene. The stand-ins are global: one class, so one test at a time.
+/// The game played on the example's scene. The stand-ins are global: one class, so one test at a time.
 /// </summary>
 public class GameTests
 {
